@@ -7,12 +7,12 @@ public class ECL_DynaCull2D : MonoBehaviour
 {
     SpriteRenderer[] spr2D;
 
-    ECL_CullingBox2D cullingBox2D;
+    ECL_CullingSphere2D cullingBox2D;
 
     void Awake()
     {
         //2D
-        cullingBox2D = Camera.main.GetComponent<ECL_CullingBox2D>();
+        cullingBox2D = Camera.main.GetComponent<ECL_CullingSphere2D>();
 
         // Passing true includes inactive children, so sprites under disabled objects are
         // registered too.
