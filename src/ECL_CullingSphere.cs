@@ -407,6 +407,8 @@ public class ECL_CullingSphere : MonoBehaviour
     {
         if (m_useAdditionalCameras)
         {
+            m_activeCameraID = cameraID;
+
             if (m_activeCameraID > m_additionalCamera.Count - 1)
                 m_activeCameraID = -1;
 

@@ -33,4 +33,31 @@ public class FadeManagerTests
         Assert.False(renderer.enabled);
         Assert.False(fade.IsObjectVisible());
     }
+
+    [Fact]
+    public void FadeOutPausesWhileTheRendererIsOffAndFadeInTurnsItBackOn()
+    {
+        Host.Clear();
+        GameObject go = new GameObject("Box");
+        Renderer renderer = go.AddComponent<MeshRenderer>();
+        ECL_FadeManager fade = go.AddComponent<ECL_FadeManager>();
+        fade.fadingInSpeed = 2.0f;
+        fade.fadingOutSpeed = 5.0f;
+        fade.isVisible = true;
+
+        fade.SetInvisibleImmediately();
+        Assert.False(renderer.enabled);
+        fade.SetInvisible();
+        Host.Run(1.0f);
+        Assert.Equal(1.0f, renderer.material.color.a);
+        Assert.True(fade.IsObjectVisible());
+
+        fade.SetVisibleImmediately();
+        Host.Run(0.3f);
+        Assert.False(renderer.enabled);
+        Assert.False(fade.IsObjectVisible());
+
+        fade.SetVisible();
+        Assert.True(renderer.enabled);
+    }
 }
