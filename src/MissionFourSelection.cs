@@ -48,7 +48,6 @@ public class MissionFourSelection : MonoBehaviour
         GetComponent<AudioSource>().PlayOneShot(buttonSound);
         OnLoading();
         GlobalScripts.CurrLevelIndex = 30;
-        OnLoading();
     }
     public void OnBtnLevel2()
     {
