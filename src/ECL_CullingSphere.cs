@@ -255,9 +255,9 @@ public class ECL_CullingSphere : MonoBehaviour
                     }
 
                     //Enable check, otherwise you can't fade objects outside of gameobject deactivation
-                    if (m_disableGameObject && m_enableFading)
+                    if (m_disableGameObject)
                     {
-                        if (!eFad.isVisible)
+                        if (!m_enableFading || !eFad.isVisible)
                             re.gameObject.SetActive(false);
                         else
                             re.gameObject.SetActive(true);
