@@ -340,6 +340,7 @@ public class ECL_CullingSphere : MonoBehaviour
         {
             //After that we can safely delete all of the renderers that were found in the HashSet
             m_renderObjects.Remove(l_delete[i]);
+            m_activeRenderers.Remove(l_delete[i]);
         }
     }
 

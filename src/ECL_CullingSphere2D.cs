@@ -271,6 +271,7 @@ public class ECL_CullingSphere2D : MonoBehaviour
         {
             //After that we can safely delete all of the sprites that were found in the HashSet
             m_renderObjects.Remove(sprite);
+            m_activeRenderers.Remove(sprite);
         }
     }
 
