@@ -99,6 +99,7 @@ public class ECL_CullingSphere2D : MonoBehaviour
             Debug.LogError("You need to add this script to your 2D PLAYER/SPRITE (NOT MAIN CAMERA)! \n" +
                         "If you are not sure on how to set this up, pleaser refer to the manual!", this);
             ForceQuit();
+            return;
         }
 
         // Get parent root transform
