@@ -27,7 +27,7 @@ public class ECL_DynamicObjectSpawnTest : MonoBehaviour
         // Nothing is spawned when the sphere is missing or disabled.
         if (cullingSphere3D && cullingSphere3D.enabled)
         {
-            GameObject go = Instantiate(spawnedObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(spawnedObject, Vector3.zero, Quaternion.identity);
 
             Renderer re = go.GetComponent<Renderer>();
 

@@ -27,7 +27,7 @@ public class ECL_DynamicObjectSpawnTest2D : MonoBehaviour
         // Nothing is spawned when the 2D sphere is missing or disabled.
         if (cullingSphere2D && cullingSphere2D.enabled)
         {
-            GameObject go = Instantiate(spawnedObject, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(spawnedObject, Vector3.zero, Quaternion.identity);
 
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 
